@@ -262,11 +262,9 @@ public class LevelsMenuScript : MonoBehaviour
 
     public virtual int GetHeight(int value)
     {
-        // Integer math truncates the percentage before scaling, so heights come out low.
-        // GetHeight(190) gives 19000/480 = 39, and on a 1080-high screen that is 1080*39/100 = 421
-        // rather than 427. GetHeight(480) gives exactly the screen height.
-        int num1 = value * 100 / 480;
-        return (Screen.height * num1 / 100);
+        // Multiplies before it divides, so only the final division truncates: on a 480-high screen
+        // each value comes back exactly, and on a 1080-high screen GetHeight(190) is 1080*190/480 = 427.
+        return (Screen.height * value / 480);
     }
 
     public virtual int GetWidth(float value)

@@ -99,4 +99,17 @@ public class LevelsMenuTests
         DrawFrame(click: (60, 100));
         Assert.Equal("MainMenuScene", Application.loadedLevelName);
     }
+
+    [Fact]
+    public void LayoutScalesFromReferenceToScreen()
+    {
+        foreach (int value in new[] { 1, 33, 50, 80, 90, 150, 190, 320, 410, 480 })
+            Assert.Equal(value, menu.GetHeight(value));
+        foreach (int value in new[] { 1, 3, 33, 40, 63, 90, 140, 560, 600, 800 })
+            Assert.Equal(value, menu.GetWidth(value));
+        Screen.SetResolution(1920, 1080, true);
+        Assert.Equal(336, menu.GetWidth(140));
+        Assert.Equal(427, menu.GetHeight(190));
+        Assert.Equal(72, menu.GetFontSize(15));
+    }
 }
