@@ -232,6 +232,7 @@ public class LevelsMenuScript : MonoBehaviour
     public virtual IEnumerator startLevel(int level)
     {
         asyncOperation = Application.LoadLevelAsync(level);
+        isLoadingLevel = true;
         // Polls once per frame, setting the progress value on the bar's material after each yield
         // until loading is done.
         while (!asyncOperation.isDone)

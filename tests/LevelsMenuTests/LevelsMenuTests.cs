@@ -112,4 +112,21 @@ public class LevelsMenuTests
         Assert.Equal(427, menu.GetHeight(190));
         Assert.Equal(72, menu.GetFontSize(15));
     }
+
+    [Fact]
+    public void StartLevelLoadsInBackgroundWithProgressBarAndLoadingImage()
+    {
+        Material bar = new GameObject("ProgressBar").AddComponent<Renderer>().material;
+        menu.StartCoroutine(menu.startLevel(2));
+        var progress = new List<float>();
+        for (int frame = 0; frame < 100 && progress.LastOrDefault() < 1; frame++)
+        {
+            Assert.Single(X(DrawFrame(), "loading"));
+            progress.Add(bar.GetFloat("_Progress"));
+        }
+        Assert.True(progress.Count > 1);
+        Assert.Equal(progress.Distinct().OrderBy(value => value), progress);
+        Assert.Equal(1, progress.Last());
+        Assert.Equal(2, Application.loadedLevel);
+    }
 }
