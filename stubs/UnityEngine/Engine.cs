@@ -15,7 +15,7 @@ namespace UnityEngine
     public static class Frame
     {
         // How far each async load gets in a frame.
-        public const float LoadStep = 0.25f;
+        private const float LoadStep = 0.25f;
         public static KeyCode? Key;
         public static (float x, float y)? Click;
         public static readonly List<(Rect rect, Texture texture)> Drawn = new List<(Rect, Texture)>();
