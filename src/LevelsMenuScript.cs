@@ -193,29 +193,29 @@ public class LevelsMenuScript : MonoBehaviour
             // including a never-saved score of 0, lights none.
             if (num >= 50)
             {
-                // Stars sit 150 reference units below the button's top, under the 90-high button,
-                // in three 30-wide slots at offsets 3, 33 and 63.
-                GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarActiveTexture);
-                GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarActiveTexture);
-                GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarActiveTexture);
+                // Stars sit 90 reference units below the button's top, right under the 90-high button
+                // and above the next row, in three 30-wide slots at offsets 3, 33 and 63.
+                GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
             }
             if (num >= 30 && num < 50)
             {
-                GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarActiveTexture);
-                GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarActiveTexture);
-                GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
             }
             if (num >= 10 && num < 30)
             {
-                GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarActiveTexture);
-                GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarTexture);
-                GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
             }
             if (num < 10)
             {
-                GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarTexture);
-                GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarTexture);
-                GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(150), GetWidth(30), GetHeight(30)), StarTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
+                GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
             }
         }
         if (flag)

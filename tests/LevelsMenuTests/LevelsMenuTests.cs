@@ -77,6 +77,11 @@ public class LevelsMenuTests
         int Lit(int level) => X(drawn, "on-stars").Count(x => x > 140 * level && x < 140 * level + 90);
         Assert.Equal(new[] { 3, 2, 1, 0 }, Enumerable.Range(1, 4).Select(Lit));
         Assert.Equal(12, X(drawn, "on-stars").Length + X(drawn, "off-stars").Length);
+        // Under their own button, clear of the second row, and on the 480-high screen for it too.
+        Assert.All(drawn.Where(item => item.texture.name.EndsWith("-stars")), item => Assert.InRange(item.rect.y, 280, 290));
+        PlayerPrefs.SetInt("LockedLevel5", 1);
+        Assert.All(DrawFrame().Where(item => item.texture.name.EndsWith("-stars") && item.rect.x < 280),
+            item => Assert.InRange(item.rect.y, 280, 480 - 30));
     }
 
     [Fact]
