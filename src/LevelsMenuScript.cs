@@ -165,17 +165,15 @@ public class LevelsMenuScript : MonoBehaviour
     /// </summary>
     public virtual void createLevelItem(int level, float x, float y, float w, float h, GUIStyle lvltextur)
     {
-        int num = PlayerPrefs.GetInt("level" + (object)level);
+        int num = PlayerPrefs.GetInt("level" + level);
         bool flag;
         // PlayerPrefs.GetInt returns 0 for a missing key, so any level without a stored
         // LockedLevel entry counts as locked.
-        if (PlayerPrefs.GetInt("LockedLevel" + (object)level) == 0)
+        if (PlayerPrefs.GetInt("LockedLevel" + level) == 0)
             flag = true;
         else
             flag = false;
         Rect rect = new Rect(x, y, w, h);
-        int width = (int)rect.width;
-        int height = (int)rect.height;
         // A click on a locked level is ignored, but the button is still drawn so the layout stays
         // the same.
         if (GUI.Button(rect, string.Empty, lvltextur) && !flag)
@@ -247,8 +245,8 @@ public class LevelsMenuScript : MonoBehaviour
     {
         // IMGUI draws in call order, so the background covers the frame, and the buttons from
         // MapMenu end up on top of both.
-        GUI.DrawTexture(levelFramePos, (Texture)levelFrame);
-        GUI.DrawTexture(backgroundScreenPos1, (Texture)backgroundScreen1);
+        GUI.DrawTexture(levelFramePos, levelFrame);
+        GUI.DrawTexture(backgroundScreenPos1, backgroundScreen1);
         GUI.skin = newSkin;
         if(isLoadingLevel)
             GUI.DrawTexture(new Rect(GetWidth(600), GetHeight(410), GetWidth(150), GetHeight(33)), LoadingLevelTexture);
@@ -265,7 +263,7 @@ public class LevelsMenuScript : MonoBehaviour
     {
         // Multiplies before it divides, so only the final division truncates: on a 480-high screen
         // each value comes back exactly, and on a 1080-high screen GetHeight(190) is 1080*190/480 = 427.
-        return (Screen.height * value / 480);
+        return Screen.height * value / 480;
     }
 
     public virtual int GetWidth(float value)
