@@ -163,20 +163,20 @@ public class LevelsMenuScript : MonoBehaviour
     /// <summary>
     /// Here w and h are the button size and hide the fields of the same name.
     /// </summary>
-    public virtual void createLevelItem(int level, float x, float y, float w, float h, GUIStyle lvltextur)
+    public virtual void createLevelItem(int level, float x, float y, float w, float h, GUIStyle levelTexture)
     {
-        int num = PlayerPrefs.GetInt("level" + level);
-        bool flag;
+        int score = PlayerPrefs.GetInt("level" + level);
+        bool isLocked;
         // PlayerPrefs.GetInt returns 0 for a missing key, so any level without a stored
         // LockedLevel entry counts as locked.
         if (PlayerPrefs.GetInt("LockedLevel" + level) == 0)
-            flag = true;
+            isLocked = true;
         else
-            flag = false;
+            isLocked = false;
         Rect rect = new Rect(x, y, w, h);
         // A click on a locked level is ignored, but the button is still drawn so the layout stays
         // the same.
-        if (GUI.Button(rect, string.Empty, lvltextur) && !flag)
+        if (GUI.Button(rect, string.Empty, levelTexture) && !isLocked)
         {
             StartCoroutine(Load());
             Application.LoadLevel("GamePlay");
@@ -184,12 +184,12 @@ public class LevelsMenuScript : MonoBehaviour
             // under "level".
             PlayerPrefs.SetInt("level", level);
         }
-        if (!flag)
+        if (!isLocked)
         {
             // The four ranges don't overlap, so exactly one row of three stars is drawn. A score
             // of 50 or more lights three, 30–49 lights two and 10–29 lights one. Below 10,
             // including a never-saved score of 0, lights none.
-            if (num >= 50)
+            if (score >= 50)
             {
                 // Stars sit 90 reference units below the button's top, right under the 90-high button
                 // and above the next row, in three 30-wide slots at offsets 3, 33 and 63.
@@ -197,26 +197,26 @@ public class LevelsMenuScript : MonoBehaviour
                 GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
                 GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
             }
-            if (num >= 30 && num < 50)
+            if (score >= 30 && score < 50)
             {
                 GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
                 GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
                 GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
             }
-            if (num >= 10 && num < 30)
+            if (score >= 10 && score < 30)
             {
                 GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarActiveTexture);
                 GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
                 GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
             }
-            if (num < 10)
+            if (score < 10)
             {
                 GUI.DrawTexture(new Rect(x + GetWidth(3), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
                 GUI.DrawTexture(new Rect(x + GetWidth(33), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
                 GUI.DrawTexture(new Rect(x + GetWidth(63), y + GetHeight(90), GetWidth(30), GetHeight(30)), StarTexture);
             }
         }
-        if (flag)
+        if (isLocked)
         {
             // The lock image is drawn after the level button, one unit inside it, so it appears on
             // top of the level art. Its click does nothing.
@@ -270,8 +270,8 @@ public class LevelsMenuScript : MonoBehaviour
     {
         // Float math keeps the fraction until the final cast. GetWidth(140) on a 1920-wide screen
         // is 17.5% of 1920, so 336.
-        float num = value * 100f / 800f;
-        return (int)(Screen.width * num / 100);
+        float percent = value * 100f / 800f;
+        return (int)(Screen.width * percent / 100);
     }
 
     public virtual IEnumerator Load()
